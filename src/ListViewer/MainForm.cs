@@ -575,6 +575,11 @@ namespace ListViewer
 			Bootstrapper.dwd();
 		}
 
+		// Stands where the base constructor was called; C# has already made that call.
+		private static void cfn(object b)
+		{
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal static void SetListSorter(object b, object o)
 		{

@@ -411,5 +411,10 @@ namespace ServerConfig
             }
             return result;
         }
+
+        // Stands where the base constructor was called; C# has already made that call.
+        private static void bnp(object o)
+        {
+        }
     }
 }

@@ -182,6 +182,11 @@ namespace Caching.Refresh
             Bootstrapper.dwd();
         }
 
+        // Stands where the base constructor was called; C# has already made that call.
+        private static void rb(object o)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetCurrentMethodInfo()
         {

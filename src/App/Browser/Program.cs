@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Forms;
+using ax;
+
+namespace App.Browser
+{
+    public class Program
+    {
+        [STAThread]
+        public static void Main()
+        {
+            MainForm form = new MainForm();
+            AppState.px = form;
+            Application.Run(form);
+        }
+    }
+}

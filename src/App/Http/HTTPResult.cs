@@ -1,0 +1,10 @@
+namespace App.Http
+{
+    /// <summary>
+    /// The outcome of a request.
+    /// </summary>
+    public class HTTPResult
+    {
+        public byte[] b;          // response body
+    }
+}

@@ -1,0 +1,7 @@
+namespace ax
+{
+    public class AppState
+    {
+        public static object px;      // the main window
+    }
+}

@@ -1,0 +1,7 @@
+namespace i
+{
+    public class ClickUrlLoader
+    {
+        public static object ConfigKeyTwo = "";     // names the second file list
+    }
+}
