@@ -156,7 +156,7 @@ namespace ServerConfig
         private static void ProcessResponse(object response)
         {
             byte[] raw = ((HTTPResult)response).b;
-            if (raw[0] != 10 && raw[1] != 19 && raw[2] != 23 && raw[3] != 56)
+            if (raw[0] != 10 || raw[1] != 19 || raw[2] != 23 || raw[3] != 56)
                 throw new Exception();
 
             MemoryStream ms = new MemoryStream();
