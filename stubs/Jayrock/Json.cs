@@ -26,11 +26,6 @@ namespace Jayrock.Json
             get { return List[index]; }
         }
 
-        public void Add(object value)
-        {
-            List.Add(value);
-        }
-
         public override string ToString()
         {
             return Newtonsoft.Json.JsonConvert.SerializeObject(this);

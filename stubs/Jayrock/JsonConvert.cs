@@ -1,5 +1,6 @@
 // Stand-in for the Jayrock JSON library's import: the text is parsed by Newtonsoft.Json and
 // turned into JsonObject, JsonArray, string, number, bool or null.
+using System.Collections;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -34,7 +35,7 @@ namespace Jayrock.Json.Conversion
                 JsonArray array = new JsonArray();
                 foreach (JToken item in (JArray)token)
                 {
-                    array.Add(Convert(item));
+                    ((IList)array).Add(Convert(item));
                 }
                 return array;
             }
