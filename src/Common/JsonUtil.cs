@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
 
@@ -19,7 +20,9 @@ namespace net.xhfz.common
                 return defaultValue;
             if (value is string)
                 return (string)value;
-            return Newtonsoft.Json.JsonConvert.SerializeObject(value);
+            if (value is bool)
+                return (bool)value ? "true" : "false";
+            return Convert.ToString(value, CultureInfo.InvariantCulture);    // JsonObject and JsonArray give their JSON text
         }
 
         /// <summary>
