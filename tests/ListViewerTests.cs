@@ -18,6 +18,8 @@ namespace Tests
             data[D(36120)] = new JArray(Row(1, 30, "x", D(36256).ToUpper()), Row(2, 10, null, "no"), Row(3, 20, "z", "no")).ToString();
             File.WriteAllText("list.json", data.ToString());
             File.WriteAllText("config.ini", "[names]\n1=Red Oak\n2=Oakwood\n3=oak\n");
+            // The list window's controls may be used only on the window's own thread.
+            Control.CheckForIllegalCrossThreadCalls = true;
             form = new ListViewer.MainForm();
             form.Show();
             list = (ListView)form.Controls.Find(D(35750), true)[0];
@@ -26,6 +28,7 @@ namespace Tests
         public override void Dispose()
         {
             form.Dispose();
+            Control.CheckForIllegalCrossThreadCalls = false;
             base.Dispose();
         }
 

@@ -206,10 +206,18 @@ namespace ListViewer
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void LoadItems ()
 		{
-			// The outer catch keeps any exception inside this worker thread. On .NET an unhandled
+			// The outer catch keeps any exception inside this method. On .NET an unhandled
 			// exception on a worker thread ends the whole process.
 			try
 			{
+				// The controls belong to the window's thread, so the worker hands the load to it
+				// there; loads from several clicks then run one after another.
+				if (InvokeRequired)
+				{
+					BeginInvoke(new MethodInvoker(LoadItems));
+					return;
+				}
+
 				string filter = (string)GetText(searchTextBox);
 
 				try
@@ -349,8 +357,8 @@ namespace ListViewer
 			System.EventArgs e
 		)
 		{
-			// Each click starts a new thread, so the click handler returns at once. A Thread is
-			// foreground by default, so the process does not exit while a load is still running.
+			// Each click starts a new thread, so the click handler returns at once; the thread
+			// hands the load back to the window's thread.
 			StartThread(new Thread(new ThreadStart(LoadItems)));
 		}
 
