@@ -279,7 +279,7 @@ namespace ListViewer
 				}
 				catch (Exception ex)
 				{
-					ConcatText(GetExceptionMessage(ex), GetExceptionStackTrace(ex));
+					ShowMessage(ConcatText(GetExceptionMessage(ex), GetExceptionStackTrace(ex)));
 				}
 			}
 			catch
