@@ -322,9 +322,10 @@ namespace ServerConfig
                 if (dest.Exists)
                     dest.Delete();
 
-                FileStream fs = dest.OpenWrite();
-                fs.Write(data, 0, data.Length);
-                fs.Close();
+                using (FileStream fs = dest.OpenWrite())
+                {
+                    fs.Write(data, 0, data.Length);
+                }
                 try
                 {
                     if (e.Error == null)
