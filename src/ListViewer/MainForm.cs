@@ -186,7 +186,6 @@ namespace ListViewer
 			// fetched in InitializeComponent.
 			InitializeApplication();
 			columnSorter = new ListColumnSorter();
-			cfn(this);
 			InitializeComponent();
 		}
 
@@ -581,11 +580,6 @@ namespace ListViewer
 		internal static void InitializeApplication()
 		{
 			Bootstrapper.dwd();
-		}
-
-		// Stands where the base constructor was called; C# has already made that call.
-		private static void cfn(object b)
-		{
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

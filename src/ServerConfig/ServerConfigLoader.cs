@@ -54,7 +54,6 @@ namespace ServerConfig
         public ServerConfigLoader()
         {
             Bootstrapper.dwd();
-            bnp(this);
         }
 
         /// <summary>
@@ -411,11 +410,6 @@ namespace ServerConfig
                 return null;
             }
             return result;
-        }
-
-        // Stands where the base constructor was called; C# has already made that call.
-        private static void bnp(object o)
-        {
         }
     }
 }

@@ -101,7 +101,6 @@ namespace Caching.Refresh
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CacheRefresher() {
             CacheRefresher.EnsureInitialized();
-            rb(this);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -180,11 +179,6 @@ namespace Caching.Refresh
         internal static void EnsureInitialized()
         {
             Bootstrapper.dwd();
-        }
-
-        // Stands where the base constructor was called; C# has already made that call.
-        private static void rb(object o)
-        {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
