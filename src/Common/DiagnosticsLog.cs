@@ -7,7 +7,7 @@ namespace net.xhfz.common
         /// <summary>
         /// The list window's JSON text, from list.json in the working folder.
         /// </summary>
-        public static string dhy
+        public static string ListJson
         {
             get { return File.ReadAllText("list.json"); }
         }
@@ -15,7 +15,7 @@ namespace net.xhfz.common
         /// <summary>
         /// Gives the name shown for an id, from the names section of the settings file.
         /// </summary>
-        public static string dio(int id)
+        public static string getName(int id)
         {
             return IniProperties.getValue("names", id.ToString());
         }

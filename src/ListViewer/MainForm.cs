@@ -223,7 +223,7 @@ namespace ListViewer
 				{
 					// The source must be JSON object text; anything else makes this cast throw
 					// into the catch below.
-					JsonObject data = (JsonObject)ImportJson(DiagnosticsLog.dhy);
+					JsonObject data = (JsonObject)ImportJson(DiagnosticsLog.ListJson);
 					// The named field holds the array as JSON text, so that text is parsed a
 					// second time.
 					JsonArray rows = (JsonArray)ImportJson(GetJsonString(data, StringTable.dtl(36120), StringTable.dtl(36132)));
@@ -238,7 +238,7 @@ namespace ListViewer
 						int secondValue = GetJsonInt(row, StringTable.dtl(36164));
 						// The shown name is looked up from the id rather than read from the row,
 						// and the search filter tests only this name.
-						string itemName = (string)GetResourceText(id);
+						string itemName = (string)GetItemName(id);
 
 						// The match is case-sensitive and culture-sensitive. An empty search box
 						// matches every name, because IndexOf with an empty string returns 0. A
@@ -631,9 +631,9 @@ namespace ListViewer
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetResourceText(int b)
+		internal static object GetItemName(int b)
 		{
-			return DiagnosticsLog.dio(b);
+			return DiagnosticsLog.getName(b);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
