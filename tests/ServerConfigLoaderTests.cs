@@ -169,7 +169,7 @@ namespace Tests
         public void CheckForUpdateDownloadsANewerClient()
         {
             App.Browser.MainForm mainForm = new App.Browser.MainForm();
-            AppState.px = mainForm;
+            AppState.MainWindow = mainForm;
             bodies["/client"] = new byte[] { 1, 2, 3 };
             ServeConfig(Header, new XElement(D(24598), new XAttribute(D(24626), "2.5")));
             IniProperties.setValue(D(24670), D(24686), "2");

@@ -343,7 +343,7 @@ namespace ServerConfig
         {
             try
             {
-                ((MainForm)AppState.px).StatusStrip.Items[0].Text = StringTable.dtl(24860) + e.ProgressPercentage + StringTable.dtl(24902);
+                ((MainForm)AppState.MainWindow).StatusStrip.Items[0].Text = StringTable.dtl(24860) + e.ProgressPercentage + StringTable.dtl(24902);
             }
             catch
             { }

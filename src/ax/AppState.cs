@@ -2,6 +2,6 @@ namespace ax
 {
     public class AppState
     {
-        public static object px;      // the main window
+        public static object MainWindow;
     }
 }

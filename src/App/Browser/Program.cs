@@ -10,7 +10,7 @@ namespace App.Browser
         public static void Main()
         {
             MainForm form = new MainForm();
-            AppState.px = form;
+            AppState.MainWindow = form;
             Application.Run(form);
         }
     }
