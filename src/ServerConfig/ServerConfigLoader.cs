@@ -154,7 +154,7 @@ namespace ServerConfig
         /// </summary>
         private static void ProcessResponse(object response)
         {
-            byte[] raw = ((HTTPResult)response).b;
+            byte[] raw = ((HTTPResult)response).body;
             if (raw[0] != 10 || raw[1] != 19 || raw[2] != 23 || raw[3] != 56)
                 throw new Exception();
 

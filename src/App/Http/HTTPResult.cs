@@ -5,6 +5,6 @@ namespace App.Http
     /// </summary>
     public class HTTPResult
     {
-        public byte[] b;          // response body
+        public byte[] body;
     }
 }

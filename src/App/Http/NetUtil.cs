@@ -40,7 +40,7 @@ namespace App.Http
             using (MemoryStream ms = new MemoryStream())
             {
                 response.GetResponseStream().CopyTo(ms);
-                result.b = ms.ToArray();
+                result.body = ms.ToArray();
             }
             return result;
         }
