@@ -97,13 +97,7 @@ namespace ServerConfig
                 {
                     ArrayList servers = ReadServerList();
                     ServerInfo server = (ServerInfo)servers[0];
-                    string[] prefix = new string[5];
-                    prefix[0] = StringTable.dtl(23646);
-                    prefix[1] = server.ip;
-                    prefix[2] = StringTable.dtl(23664);
-                    prefix[3] = server.port;
-                    prefix[4] = StringTable.dtl(23670);
-                    ServerAddress = string.Concat(prefix);
+                    ServerAddress = StringTable.dtl(23646) + server.ip + StringTable.dtl(23664) + server.port + StringTable.dtl(23670);
                 }
 
                 string html = Encoding.UTF8.GetString((byte[])configData);
@@ -186,12 +180,8 @@ namespace ServerConfig
                         try
                         {
                             ReportWriter.PublishSummary(StringTable.dtl(23970));
-                            object[] parts = new object[4];
-                            parts[0] = IniProperties.getValue(StringTable.dtl(24002), StringTable.dtl(24016));
-                            parts[1] = configFileName;
-                            parts[2] = StringTable.dtl(24040);
-                            parts[3] = DateUtil.getCurTime();
-                            HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl(string.Concat(parts), "", false, true, null, null, new Hashtable());
+                            string url = IniProperties.getValue(StringTable.dtl(24002), StringTable.dtl(24016)) + configFileName + StringTable.dtl(24040) + DateUtil.getCurTime();
+                            HTTPResult result = NetUtil.getStringFromUrl(url, "", false, true, null, null, new Hashtable());
                             ProcessResponse(result);
                             return;
                         }
@@ -201,7 +191,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24050));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl1 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl1 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24084), StringTable.dtl(24098), (string)mirrorUrl1);
                         return;
@@ -211,7 +201,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24122));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl2 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl2 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24156), StringTable.dtl(24170), (string)mirrorUrl2);
                         return;
@@ -221,7 +211,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24194));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl3 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl3 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24228), StringTable.dtl(24242), (string)mirrorUrl3);
                         return;
@@ -231,7 +221,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24266));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl4 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl4 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24300), StringTable.dtl(24314), (string)mirrorUrl4);
                         return;
@@ -241,7 +231,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24338));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl5 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl5 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24372), StringTable.dtl(24386), (string)mirrorUrl5);
                         return;
@@ -251,7 +241,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24410));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl6 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl6 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24444), StringTable.dtl(24458), (string)mirrorUrl6);
                         return;
@@ -261,7 +251,7 @@ namespace ServerConfig
                     ReportWriter.PublishSummary(StringTable.dtl(24482));
                     try
                     {
-                        HTTPResult result = (HTTPResult)NetUtil.getStringFromUrl((string)mirrorUrl7 + (string)configFileName, "", false, false, null, null, new Hashtable());
+                        HTTPResult result = NetUtil.getStringFromUrl((string)mirrorUrl7 + (string)configFileName, "", false, false, null, null, new Hashtable());
                         ProcessResponse(result);
                         IniProperties.setValue(StringTable.dtl(24516), StringTable.dtl(24530), (string)mirrorUrl7);
                         return;
@@ -304,8 +294,7 @@ namespace ServerConfig
                 web.DownloadDataCompleted += OnDownloadDataCompleted;
                 web.Credentials = CredentialCache.DefaultCredentials;
 
-                RequestCachePolicy policy = new HttpRequestCachePolicy(HttpRequestCacheLevel.Default);
-                web.CachePolicy = policy;
+                web.CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.Default);
 
                 web.DownloadDataAsync(new Uri(string.Concat(ServerAddress, StringTable.dtl(24750), DateUtil.getCurTime())));
             }
