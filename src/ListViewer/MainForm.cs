@@ -164,7 +164,7 @@ namespace ListViewer
 			AddControl(GetChildControls(this), selectButton);
 			// The panel is added last, so it is at the bottom of the z-order and is docked first.
 			AddControl(GetChildControls(this), listPanel);
-			SetIcon(this, (System.Drawing.Icon)GetResourceObject(resources, StringTable.dtl(36044)));
+			SetIcon(this, GetResourceObject(resources, StringTable.dtl(36044)));
 			SetFormName(this, StringTable.dtl(36068));
 			SetText(this, StringTable.dtl(36094));
 			AddLoadHandler(this, new System.EventHandler(MainForm_Load));
@@ -260,10 +260,10 @@ namespace ListViewer
 						// Including this cell, each row gets 9 cells: id, name, two numbers, text,
 						// flag, and three more texts. This matches the nine headers in the order
 						// they are added.
-						ListViewItem item = (ListViewItem)AddListItem(GetItems(itemListView), ConcatToString((object)id));
+						ListViewItem item = (ListViewItem)AddListItem(GetItems(itemListView), ConcatToString(id));
 						AddSubItem(GetSubItems(item), itemName);
-						AddSubItem(GetSubItems(item), ConcatToString((object)firstValue));
-						AddSubItem(GetSubItems(item), ConcatToString((object)secondValue));
+						AddSubItem(GetSubItems(item), ConcatToString(firstValue));
+						AddSubItem(GetSubItems(item), ConcatToString(secondValue));
 						// A missing text field becomes "" so that every row keeps all 9 cells and
 						// the later cells stay under their own headers.
 						AddSubItem(GetSubItems(item), firstText ?? "");
@@ -273,7 +273,7 @@ namespace ListViewer
 						AddSubItem(GetSubItems(item), secondText ?? "");
 						AddSubItem(GetSubItems(item), thirdText ?? "");
 						AddSubItem(GetSubItems(item), fourthText ?? "");
-						SetSubItemTag(GetSubItem(GetSubItems(item), 0), (object)id);
+						SetSubItemTag(GetSubItem(GetSubItems(item), 0), id);
 					}
 				}
 				catch (Exception ex)
