@@ -373,207 +373,207 @@ namespace ListViewer
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void DisposeObject(object b)
+		internal static void DisposeObject(object component)
 		{
-			((IDisposable) b).Dispose();
+			((IDisposable) component).Dispose();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static Type TypeOf(RuntimeTypeHandle b)
+		internal static Type TypeOf(RuntimeTypeHandle handle)
 		{
-			return System.Type.GetTypeFromHandle(b);
+			return System.Type.GetTypeFromHandle(handle);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SuspendPanelLayout(object b)
+		internal static void SuspendPanelLayout(object control)
 		{
-			((Control) b).SuspendLayout();
+			((Control) control).SuspendLayout();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SuspendFormLayout(object b)
+		internal static void SuspendFormLayout(object control)
 		{
-			((Control) b).SuspendLayout();
+			((Control) control).SuspendLayout();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetControls(object b)
+		internal static object GetControls(object control)
 		{
-			return ((Control) b).Controls;
+			return ((Control) control).Controls;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void AddControl(object b, object o)
+		internal static void AddControl(object controls, object control)
 		{
-			((Control.ControlCollection) b).Add((Control) o);
+			((Control.ControlCollection) controls).Add((Control) control);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetDock(object b, DockStyle o)
+		internal static void SetDock(object control, DockStyle value)
 		{
-			((Control) b).Dock = o;
+			((Control) control).Dock = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetLocation(object b, Point o)
+		internal static void SetLocation(object control, Point value)
 		{
-			((Control) b).Location = o;
+			((Control) control).Location = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetName(object b, object o)
+		internal static void SetName(object control, object value)
 		{
-			((Control) b).Name = (string) o;
+			((Control) control).Name = (string) value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetSize(object b, Size o)
+		internal static void SetSize(object control, Size value)
 		{
-			((Control) b).Size = o;
+			((Control) control).Size = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetTabIndex(object b, int o)
+		internal static void SetTabIndex(object control, int value)
 		{
-			((Control) b).TabIndex = o;
+			((Control) control).TabIndex = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetColumns(object b)
+		internal static object GetColumns(object listView)
 		{
-			return ((ListView) b).Columns;
+			return ((ListView) listView).Columns;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void AddColumns(object b, object o)
+		internal static void AddColumns(object columns, object headers)
 		{
-			((ListView.ColumnHeaderCollection) b).AddRange((ColumnHeader[]) o);
+			((ListView.ColumnHeaderCollection) columns).AddRange((ColumnHeader[]) headers);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetFullRowSelect(object b, bool o)
+		internal static void SetFullRowSelect(object listView, bool value)
 		{
-			((ListView) b).FullRowSelect = o;
+			((ListView) listView).FullRowSelect = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetUseCompatibleStateImageBehavior(object b, bool o)
+		internal static void SetUseCompatibleStateImageBehavior(object listView, bool value)
 		{
-			((ListView) b).UseCompatibleStateImageBehavior = o;
+			((ListView) listView).UseCompatibleStateImageBehavior = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetView(object b, View o)
+		internal static void SetView(object listView, View value)
 		{
-			((ListView) b).View = o;
+			((ListView) listView).View = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void AddColumnClickHandler(object b, object o)
+		internal static void AddColumnClickHandler(object listView, object handler)
 		{
-			((ListView) b).ColumnClick += (ColumnClickEventHandler) o;
+			((ListView) listView).ColumnClick += (ColumnClickEventHandler) handler;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetHeaderText(object b, object o)
+		internal static void SetHeaderText(object header, object value)
 		{
-			((ColumnHeader) b).Text = (string) o;
+			((ColumnHeader) header).Text = (string) value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetHeaderWidth(object b, int o)
+		internal static void SetHeaderWidth(object header, int value)
 		{
-			((ColumnHeader) b).Width = o;
+			((ColumnHeader) header).Width = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object o)
+		internal static void SetText(object control, object value)
 		{
-			((Control) b).Text = (string) o;
+			((Control) control).Text = (string) value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetUseVisualStyleBackColor(object b, bool o)
+		internal static void SetUseVisualStyleBackColor(object button, bool value)
 		{
-			((ButtonBase) b).UseVisualStyleBackColor = o;
+			((ButtonBase) button).UseVisualStyleBackColor = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void AddClickHandler(object b, object o)
+		internal static void AddClickHandler(object control, object handler)
 		{
-			((Control) b).Click += (EventHandler) o;
+			((Control) control).Click += (EventHandler) handler;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetAutoSize(object b, bool o)
+		internal static void SetAutoSize(object control, bool value)
 		{
-			((Control) b).AutoSize = o;
+			((Control) control).AutoSize = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetAutoScaleDimensions(object b, SizeF o)
+		internal static void SetAutoScaleDimensions(object container, SizeF value)
 		{
-			((ContainerControl) b).AutoScaleDimensions = o;
+			((ContainerControl) container).AutoScaleDimensions = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetAutoScaleMode(object b, AutoScaleMode o)
+		internal static void SetAutoScaleMode(object container, AutoScaleMode value)
 		{
-			((ContainerControl) b).AutoScaleMode = o;
+			((ContainerControl) container).AutoScaleMode = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetClientSize(object b, Size o)
+		internal static void SetClientSize(object form, Size value)
 		{
-			((Form) b).ClientSize = o;
+			((Form) form).ClientSize = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetChildControls(object b)
+		internal static object GetChildControls(object control)
 		{
-			return ((Control) b).Controls;
+			return ((Control) control).Controls;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetResourceObject(object b, object o)
+		internal static object GetResourceObject(object resources, object name)
 		{
-			return ((System.Resources.ResourceManager) b).GetObject((string) o);
+			return ((System.Resources.ResourceManager) resources).GetObject((string) name);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetIcon(object b, object o)
+		internal static void SetIcon(object form, object value)
 		{
-			((Form) b).Icon = (System.Drawing.Icon) o;
+			((Form) form).Icon = (System.Drawing.Icon) value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetFormName(object b, object o)
+		internal static void SetFormName(object control, object value)
 		{
-			((Control) b).Name = (string) o;
+			((Control) control).Name = (string) value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void AddLoadHandler(object b, object o)
+		internal static void AddLoadHandler(object form, object handler)
 		{
-			((Form) b).Load += (EventHandler) o;
+			((Form) form).Load += (EventHandler) handler;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void ResumeControlLayout(object b, bool o)
+		internal static void ResumeControlLayout(object control, bool performLayout)
 		{
-			((Control) b).ResumeLayout(o);
+			((Control) control).ResumeLayout(performLayout);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void ResumeFormLayout(object b, bool o)
+		internal static void ResumeFormLayout(object control, bool performLayout)
 		{
-			((Control) b).ResumeLayout(o);
+			((Control) control).ResumeLayout(performLayout);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void PerformControlLayout(object b)
+		internal static void PerformControlLayout(object control)
 		{
-			((Control) b).PerformLayout();
+			((Control) control).PerformLayout();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -583,222 +583,222 @@ namespace ListViewer
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetListSorter(object b, object o)
+		internal static void SetListSorter(object listView, object sorter)
 		{
-			((ListView) b).ListViewItemSorter = (System.Collections.IComparer) o;
+			((ListView) listView).ListViewItemSorter = (System.Collections.IComparer) sorter;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetText(object b)
+		internal static object GetText(object control)
 		{
-			return ((Control) b).Text;
+			return ((Control) control).Text;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object ImportJson(object b)
+		internal static object ImportJson(object text)
 		{
-			return JsonConvert.Import((string) b);
+			return JsonConvert.Import((string) text);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetJsonString(object b, object o, object s)
+		internal static object GetJsonString(object obj, object key, object defaultValue)
 		{
-			return JsonUtil.getString((Jayrock.Json.JsonObject) b, (string) o, (string) s);
+			return JsonUtil.getString((Jayrock.Json.JsonObject) obj, (string) key, (string) defaultValue);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetItems(object b)
+		internal static object GetItems(object listView)
 		{
-			return ((ListView) b).Items;
+			return ((ListView) listView).Items;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void ClearItems(object b)
+		internal static void ClearItems(object items)
 		{
-			((ListView.ListViewItemCollection) b).Clear();
+			((ListView.ListViewItemCollection) items).Clear();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetJsonElement(object b, int o)
+		internal static object GetJsonElement(object array, int index)
 		{
-			return ((Jayrock.Json.JsonArray) b)[o];
+			return ((Jayrock.Json.JsonArray) array)[index];
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static int GetJsonInt(object b, object o)
+		internal static int GetJsonInt(object json, object key)
 		{
-			return JsonUtil.getInt(b, (string) o);
+			return JsonUtil.getInt(json, (string) key);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetItemName(int b)
+		internal static object GetItemName(int id)
 		{
-			return DiagnosticsLog.getName(b);
+			return DiagnosticsLog.getName(id);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static int IndexOfText(object b, object o)
+		internal static int IndexOfText(object text, object value)
 		{
 			// IndexOf(string) compares case-sensitively using the current culture.
-			return ((string) b).IndexOf((string) o);
+			return ((string) text).IndexOf((string) value);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetJsonStringValue(object b, object o)
+		internal static object GetJsonStringValue(object json, object key)
 		{
-			return JsonUtil.getString(b, (string) o);
+			return JsonUtil.getString(json, (string) key);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object ConcatToString(object b)
+		internal static object ConcatToString(object value)
 		{
 			// string.Concat(object) returns "" for null and otherwise returns ToString().
-			return string.Concat(b);
+			return string.Concat(value);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object AddListItem(object b, object o)
+		internal static object AddListItem(object items, object text)
 		{
-			return ((ListView.ListViewItemCollection) b).Add((string) o);
+			return ((ListView.ListViewItemCollection) items).Add((string) text);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetSubItems(object b)
+		internal static object GetSubItems(object item)
 		{
-			return ((ListViewItem) b).SubItems;
+			return ((ListViewItem) item).SubItems;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object AddSubItem(object b, object o)
+		internal static object AddSubItem(object subItems, object text)
 		{
-			return ((ListViewItem.ListViewSubItemCollection) b).Add((string) o);
+			return ((ListViewItem.ListViewSubItemCollection) subItems).Add((string) text);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object ToLowerText(object b)
+		internal static object ToLowerText(object text)
 		{
-			return ((string) b).ToLower();
+			return ((string) text).ToLower();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static bool TextEquals(object b, object o)
+		internal static bool TextEquals(object first, object second)
 		{
 			// String == compares by value, ordinally, and treats two nulls as equal.
-			return ((string) b) == ((string) o);
+			return ((string) first) == ((string) second);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetSubItem(object b, int o)
+		internal static object GetSubItem(object subItems, int index)
 		{
-			return ((ListViewItem.ListViewSubItemCollection) b)[o];
+			return ((ListViewItem.ListViewSubItemCollection) subItems)[index];
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetSubItemTag(object b, object o)
+		internal static void SetSubItemTag(object subItem, object value)
 		{
-			((ListViewItem.ListViewSubItem) b).Tag = o;
+			((ListViewItem.ListViewSubItem) subItem).Tag = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static int GetCollectionCount(object b)
+		internal static int GetCollectionCount(object collection)
 		{
-			return ((System.Collections.CollectionBase) b).Count;
+			return ((System.Collections.CollectionBase) collection).Count;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetExceptionMessage(object b)
+		internal static object GetExceptionMessage(object ex)
 		{
-			return ((Exception) b).Message;
+			return ((Exception) ex).Message;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetExceptionStackTrace(object b)
+		internal static object GetExceptionStackTrace(object ex)
 		{
-			return ((Exception) b).StackTrace;
+			return ((Exception) ex).StackTrace;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object ConcatText(object b, object o)
+		internal static object ConcatText(object first, object second)
 		{
-			return string.Concat((string) b, (string) o);
+			return string.Concat((string) first, (string) second);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetSelectedItems(object b)
+		internal static object GetSelectedItems(object listView)
 		{
-			return ((ListView) b).SelectedItems;
+			return ((ListView) listView).SelectedItems;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static int GetSelectedCount(object b)
+		internal static int GetSelectedCount(object items)
 		{
-			return ((ListView.SelectedListViewItemCollection) b).Count;
+			return ((ListView.SelectedListViewItemCollection) items).Count;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static DialogResult ShowMessage(object b)
+		internal static DialogResult ShowMessage(object text)
 		{
-			return MessageBox.Show((string) b);
+			return MessageBox.Show((string) text);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetSelectedItem(object b, int o)
+		internal static object GetSelectedItem(object items, int index)
 		{
-			return ((ListView.SelectedListViewItemCollection) b)[o];
+			return ((ListView.SelectedListViewItemCollection) items)[index];
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetTag(object b)
+		internal static object GetTag(object subItem)
 		{
-			return ((ListViewItem.ListViewSubItem) b).Tag;
+			return ((ListViewItem.ListViewSubItem) subItem).Tag;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void CloseForm(object b)
+		internal static void CloseForm(object form)
 		{
-			((Form) b).Close();
+			((Form) form).Close();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static int GetClickedColumn(object b)
+		internal static int GetClickedColumn(object args)
 		{
-			return ((ColumnClickEventArgs) b).Column;
+			return ((ColumnClickEventArgs) args).Column;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static int GetSortColumn(object b)
+		internal static int GetSortColumn(object sorter)
 		{
-			return ((net.xhfz.common.ListColumnSorter) b).SortColumn;
+			return ((net.xhfz.common.ListColumnSorter) sorter).SortColumn;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static SortOrder GetSortOrder(object b)
+		internal static SortOrder GetSortOrder(object sorter)
 		{
-			return ((net.xhfz.common.ListColumnSorter) b).Order;
+			return ((net.xhfz.common.ListColumnSorter) sorter).Order;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetSortOrder(object b, SortOrder o)
+		internal static void SetSortOrder(object sorter, SortOrder value)
 		{
-			((net.xhfz.common.ListColumnSorter) b).Order = o;
+			((net.xhfz.common.ListColumnSorter) sorter).Order = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SetSortColumn(object b, int o)
+		internal static void SetSortColumn(object sorter, int value)
 		{
-			((net.xhfz.common.ListColumnSorter) b).SortColumn = o;
+			((net.xhfz.common.ListColumnSorter) sorter).SortColumn = value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void SortList(object b)
+		internal static void SortList(object listView)
 		{
-			((ListView) b).Sort();
+			((ListView) listView).Sort();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static void StartThread(object b)
+		internal static void StartThread(object thread)
 		{
-			((Thread) b).Start();
+			((Thread) thread).Start();
 		}
 	}
 }
