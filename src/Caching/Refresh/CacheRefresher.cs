@@ -194,9 +194,9 @@ namespace Caching.Refresh
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetLogger(Type T)
+        internal static object GetLogger(Type type)
         {
-            return log4net.LogManager.GetLogger(T);
+            return log4net.LogManager.GetLogger(type);
         }
     }
 
