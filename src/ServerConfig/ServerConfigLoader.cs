@@ -65,11 +65,11 @@ namespace ServerConfig
             try
             {
                 InitializeData();
-                string html = Encoding.UTF8.GetString((byte[])configData);
+                string xml = Encoding.UTF8.GetString((byte[])configData);
                 result = new ArrayList();
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.LoadXml(html);
+                doc.LoadXml(xml);
                 XmlNode root = doc.SelectSingleNode(StringTable.dtl(23612));
                 for (int i = 0; i < root.ChildNodes.Count; i++)
                 {
@@ -100,10 +100,10 @@ namespace ServerConfig
                     ServerAddress = StringTable.dtl(23646) + server.ip + StringTable.dtl(23664) + server.port + StringTable.dtl(23670);
                 }
 
-                string html = Encoding.UTF8.GetString((byte[])configData);
+                string xml = Encoding.UTF8.GetString((byte[])configData);
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.LoadXml(html);
+                doc.LoadXml(xml);
 
                 XmlNode root = doc.SelectSingleNode(StringTable.dtl(23676));
                 for (int i = 0; i < root.ChildNodes.Count; i++)
@@ -272,10 +272,10 @@ namespace ServerConfig
             {
                 WebClient web = new WebClient();
                 InitializeData();
-                string html = Encoding.UTF8.GetString((byte[])configData);
+                string xml = Encoding.UTF8.GetString((byte[])configData);
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.LoadXml(html);
+                doc.LoadXml(xml);
                 XmlNode node = doc.SelectSingleNode(StringTable.dtl(24598));
                 latestVersion = float.Parse(node.Attributes[StringTable.dtl(24626)].Value);
 
@@ -347,11 +347,11 @@ namespace ServerConfig
             try
             {
                 InitializeData();
-                string html = Encoding.UTF8.GetString((byte[])configData);
+                string xml = Encoding.UTF8.GetString((byte[])configData);
                 result = new ArrayList();
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.LoadXml(html);
+                doc.LoadXml(xml);
                 XmlNode root = doc.SelectSingleNode(StringTable.dtl(24908));
                 for (int i = 0; i < root.ChildNodes.Count; i++)
                 {
@@ -378,11 +378,11 @@ namespace ServerConfig
             ArrayList result = null;
             try
             {
-                string html = Encoding.UTF8.GetString((byte[])configData);
+                string xml = Encoding.UTF8.GetString((byte[])configData);
                 result = new ArrayList();
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.LoadXml(html);
+                doc.LoadXml(xml);
                 XmlNode root = doc.SelectSingleNode(StringTable.dtl(24978));
                 for (int i = 0; i < root.ChildNodes.Count; i++)
                 {
